@@ -40,7 +40,7 @@ public class Program
                 else
                     throw new ArgumentException("commands: click METHOD [ARG], key NAME, wait SECONDS");
             }
-            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            catch (Exception e)
             {
                 Console.WriteLine(e.Message);
             }
