@@ -28,14 +28,14 @@ public class Loader : MonoBehaviour {
             {
                 Debug.Log("Key already exist");
             }
-        if (PlayerPrefs.GetInt("CountKaa") <= 0)
+        if (PlayerPrefs.GetInt("CountKaa") <= 0 && PlayerPrefs.GetInt("CheckInDate") == DateTime.Now.DayOfYear)
 			{
             Debug.Log(PlayerPrefs.GetInt("CountKaa") + "is so active");
             LifeNotify.SetActive(true);
 
             TapjoyRunner.SetActive(true);
             }
-        if (PlayerPrefs.GetInt("CountKaa") > 0)
+        if (PlayerPrefs.GetInt("CountKaa") > 0 || PlayerPrefs.GetInt("CheckInDate") != DateTime.Now.DayOfYear)
 
         {
 

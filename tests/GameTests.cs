@@ -80,6 +80,7 @@ public class MenuTests : GameTest
     {
         Start("OfflineMain", ("CountKaa", 0), ("CheckInDate", Today % 365 + 1));
         Assert.Equal(3, PlayerPrefs.GetInt("CountKaa"));
+        Assert.False(Shown("LifeNotify") || Shown("TapjoyRunner"));
         Assert.Equal(Today, PlayerPrefs.GetInt("CheckInDate"));
     }
 
