@@ -82,9 +82,9 @@ public class QuizBoardManager : MonoBehaviour
     Text txOption4;
     Text txHint;
     Text txTime;
-    public int temp;
-    public int temp2;
-    public float temp3;
+    public int elapsedSeconds;
+    public int questionStartSecond;
+    public float questionStartTime;
 
     bool TimeOver;
 
@@ -160,7 +160,7 @@ public class QuizBoardManager : MonoBehaviour
 
 
         NextQuestion();
-        HearIconChanger();
+        HeartIconChanger();
 
 
     }
@@ -196,12 +196,12 @@ public class QuizBoardManager : MonoBehaviour
         {
             Timer();
         }
-        // While paused, temp2 and temp3 keep tracking the clock, so when play resumes the elapsed
-        // time restarts at zero.
+        // While paused, questionStartSecond and questionStartTime keep tracking the clock, so when
+        // play resumes the elapsed time restarts at zero.
         if (GameStatePaused == true)
         {
-            temp2 = (int)Time.timeSinceLevelLoad;
-            temp3 = Time.timeSinceLevelLoad;
+            questionStartSecond = (int)Time.timeSinceLevelLoad;
+            questionStartTime = Time.timeSinceLevelLoad;
         }
     }
     /// <summary>
@@ -225,13 +225,13 @@ public class QuizBoardManager : MonoBehaviour
     }
     void AnswerColorChanger(string Clicked)
     {
-        string ClientAnswer = "BtOption" + AnswerSerial(Clicked);
-        GameObject.Find(ClientAnswer).GetComponent<Image>().color = colorRed;
+        string ChosenButton = "BtOption" + AnswerSerial(Clicked);
+        GameObject.Find(ChosenButton).GetComponent<Image>().color = colorRed;
 
         // QSerial has already been incremented by NextQuestion, so the current question is QSerial
         // - 1.
-        string ServerAnswer = "BtOption" + AnswerSerial(Questions[QSerial - 1].ChooseAnswer.ToString());
-        GameObject.Find(ServerAnswer).GetComponent<Image>().color = colorGreen;
+        string RightButton = "BtOption" + AnswerSerial(Questions[QSerial - 1].ChooseAnswer.ToString());
+        GameObject.Find(RightButton).GetComponent<Image>().color = colorGreen;
 
 
     }
@@ -261,7 +261,7 @@ public class QuizBoardManager : MonoBehaviour
             LifeCountVariable--;
             saveitinPrefs();
         }
-        HearIconChanger();
+        HeartIconChanger();
         // Counts every question shown whatever the result, which keeps the menu percentage and
         // resume point in step.
         QuestionCrossed++;
@@ -286,7 +286,7 @@ public class QuizBoardManager : MonoBehaviour
 
                 // Faster answers score more: an answer after 4 seconds gives 16 points. Past 20
                 // seconds the result goes negative and lowers the score.
-                int Points = 20 - temp;
+                int Points = 20 - elapsedSeconds;
                 PlayerPrefs.SetInt("Score", Points + PlayerPrefs.GetInt("Score"));
                 Debug.Log(PlayerPrefs.GetInt("Score"));
                 GameObject.Find("txScore").GetComponent<Text>().text = PlayerPrefs.GetInt("Score").ToString();
@@ -321,13 +321,14 @@ public class QuizBoardManager : MonoBehaviour
 
     void Timer()
     {
-        // Whole seconds since the question started; temp2 is the level time frozen while paused.
-        temp = ((int)Time.timeSinceLevelLoad - temp2);
-        if (temp <= TimeLimit)
+        // Whole seconds since the question started; questionStartSecond is the level time frozen
+        // while paused.
+        elapsedSeconds = ((int)Time.timeSinceLevelLoad - questionStartSecond);
+        if (elapsedSeconds <= TimeLimit)
         {
-            txTime.text = (TimeLimit - temp).ToString();
+            txTime.text = (TimeLimit - elapsedSeconds).ToString();
         }
-        else if (temp > TimeLimit)
+        else if (elapsedSeconds > TimeLimit)
         {
             // Fires once per timeout because GameStatePaused stops further Timer calls.
             TimeOver = true;
@@ -335,10 +336,10 @@ public class QuizBoardManager : MonoBehaviour
             GameStatePaused = true;
             PopUpResult();
         }
-        float timeScale = (Time.timeSinceLevelLoad - temp3);
+        float elapsedTime = (Time.timeSinceLevelLoad - questionStartTime);
         // The bar fills from 0 to 1 over TimeLimit seconds, e.g. 5 of 20 seconds gives a quarter
         // width.
-        scale = timeScale / TimeLimit;
+        scale = elapsedTime / TimeLimit;
         HealthBar.localScale = new Vector3(scale, HealthBar.localScale.y, HealthBar.localScale.z);
 
     }
@@ -371,7 +372,7 @@ public class QuizBoardManager : MonoBehaviour
             HealthBar.localScale = new Vector3(0, HealthBar.localScale.y, HealthBar.localScale.z);
             scale = 0;
 
-            temp = 0;
+            elapsedSeconds = 0;
             PopUpCanvas.SetActive(false);
             GameStatePaused = false;
         }
@@ -390,7 +391,7 @@ public class QuizBoardManager : MonoBehaviour
     /// <summary>
     /// Nothing changes at 0 or fewer lives, so the icons keep their previous state.
     /// </summary>
-    public void HearIconChanger()
+    public void HeartIconChanger()
     {
         if (PlayerPrefs.GetInt("CountKaa") == 3)
         {
