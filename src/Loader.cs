@@ -20,7 +20,7 @@ public class Loader : MonoBehaviour {
         {
 			Debug.Log("Life adde to 3 : stage 1");
             PlayerPrefs.SetInt("CountKaa", 3);
-			// Stores the day of the year only, so the daily refill at 407 also fires when the year
+			// Stores the day of the year only, so the daily refill below also fires when the year
 			// changes on a different day number.
 			PlayerPrefs.SetInt("CheckInDate",DateTime.Now.DayOfYear);
         }
@@ -103,10 +103,10 @@ public class Loader : MonoBehaviour {
         {
             // Time left until local midnight, matching the daily refill; fields are not
             // zero-padded, e.g. 3:5:9.
-            int a = (23 - DateTime.Now.Hour);
-            int b = (59 - DateTime.Now.Minute);
-            int c = (59 - DateTime.Now.Second);
-            TimeforLife.text = a + ":" + b + ":" + c;
+            int hours = (23 - DateTime.Now.Hour);
+            int minutes = (59 - DateTime.Now.Minute);
+            int seconds = (59 - DateTime.Now.Second);
+            TimeforLife.text = hours + ":" + minutes + ":" + seconds;
         }
 
     }
